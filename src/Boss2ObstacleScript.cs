@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class Boss2ObstacleScript : MonoBehaviour {
+
+	public bool bothSides;
+    public bool upFloor = true;
+    public float movVel = 2;
+    public float rotInc = 0.1f;
+    public float yInc = 0.05f;
+    public float midHeight = 2f;
+    public float heightOffset = 2f;
+    float destHeight = 2;
+
+    void Start() {
+    }
+
+    /// <summary>
+    /// With offset 0 the random range collapses to zero width, so destHeight is always exactly
+    /// midHeight; offset2 only counts on the second branch.
+    /// </summary>
+    public void ComputeDestHeight(float offset = 0, float offset2 = 0) {
+        if (offset == 0) {
+            destHeight = midHeight + Random.Range(-heightOffset * offset, heightOffset * offset);
+        }
+        else {
+            destHeight = midHeight + heightOffset*offset2 + heightOffset * offset;
+        }
+    }
+
+    /// <summary>
+    /// Movement is per frame, not scaled by Time.deltaTime, so speed depends on frame rate.
+    /// </summary>
+    void Update () {
+        transform.position += Vector3.left * movVel;
+        // Closes a fixed fraction of the remaining gap each frame: gap 4 with yInc 0.05 moves 0.2
+        // this frame, easing in.
+        float tmp = destHeight - transform.position.y;
+        transform.position += Vector3.up * tmp * yInc;
+
+        // Eases z rotation toward 180 (upside down) or 0, snapping once the angle passes the
+        // target.
+        if (upFloor) {
+            if (transform.eulerAngles.z < 180)
+                transform.Rotate(Vector3.forward  * (180 - transform.eulerAngles.z) * rotInc);
+            else
+                transform.eulerAngles = Vector3.forward * 180f;
+        }
+        else {
+			if (transform.eulerAngles.z > 0)
+                transform.Rotate(Vector3.forward * (-transform.eulerAngles.z) * rotInc);
+            else
+                transform.eulerAngles = Vector3.zero;
+        }
+	}
+}
