@@ -364,7 +364,7 @@ namespace UnityEngine
             foreach (var pair in pairs)
                 if (pair.from is MonoBehaviour)
                     foreach (FieldInfo f in pair.from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                        if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(pair.to, Copy(f.GetValue(pair.from), map, seen));
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(pair.to, Copy(f.GetValue(pair.from), map, seen));
             foreach (GameObject go in Tree(root))
             {
                 go.inScene = true;
@@ -422,7 +422,7 @@ namespace UnityEngine
                 foreach (object item in list) listCopy.Add(Copy(item, map, seen));
                 return listCopy;
             }
-            if (type.IsValueType || !type.IsSerializable || type.Assembly == typeof(object).Assembly) return value;
+            if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute)) || type.Assembly == typeof(object).Assembly) return value;
             if (seen.TryGetValue(value, out object done)) return done;
             object copy = Activator.CreateInstance(type);
             seen[value] = copy;
