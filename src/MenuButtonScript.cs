@@ -12,7 +12,7 @@ public class MenuButtonScript : MonoBehaviour
 	public float dist = 1;
 
 	/// <summary>
-	/// Called before Start, textRender is still null here, unlike Deactivate which checks.
+	/// textRender is fetched in Awake so MenuScript's Start finds it set.
 	/// </summary>
 	public void Activate()
 	{
@@ -29,7 +29,7 @@ public class MenuButtonScript : MonoBehaviour
 		}
 	}
 
-	void Start () 
+	void Awake () 
 	{	
 		textRender = gameObject.GetComponent<TextMesh>();
 	}
