@@ -35,6 +35,24 @@ public static class Scene
         return script;
     }
 
+    /// <summary>Holds a button for one frame.</summary>
+    public static void Press(string button)
+    {
+        Host.SetButton(button, true);
+        Host.Frame();
+        Host.SetButton(button, false);
+        Host.Frame();
+    }
+
+    /// <summary>Pushes an axis for one frame.</summary>
+    public static void Push(string axis, float value)
+    {
+        Host.SetAxis(axis, value);
+        Host.Frame();
+        Host.SetAxis(axis, 0f);
+        Host.Frame();
+    }
+
     public static void Enter(Component receiver, Component other) { receiver.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>()); }
     public static void Exit(Component receiver, Component other) { receiver.SendMessage("OnTriggerExit2D", other.GetComponent<Collider2D>()); }
 }

@@ -37,6 +37,12 @@ public abstract class SceneTest : IDisposable
             .SetValue(null, Path.Combine(StatsFolder, "Dualtron"));
     }
 
+    /// <summary>Equal within the engine's tolerance for vectors.</summary>
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(expected == actual, "expected " + expected + ", got " + actual);
+    }
+
     public virtual void Dispose()
     {
         Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
