@@ -199,6 +199,7 @@ public class CameraScript : MonoBehaviour {
             // Target first, so the move uses this frame's player positions.
             UpdateTargetpos();
             InterpolateToTarget();
+            if (m_current_shake_time > 0) HandleShake();
     }
 
     void CheckMaxDistance(Vector2 p1Pos, Vector2 p2Pos)
