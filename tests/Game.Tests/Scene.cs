@@ -35,6 +35,104 @@ public static class Scene
         return script;
     }
 
+    public static AudioSource Sound(GameObject go, string clip)
+    {
+        AudioSource source = go.AddComponent<AudioSource>();
+        source.clip = new AudioClip { name = clip };
+        source.playOnAwake = false;
+        return source;
+    }
+
+    /// <summary>A prefab, out of the scene, with a particle system that can be tinted.</summary>
+    public static GameObject Sparks(string name)
+    {
+        GameObject sparks = Add<ParticleSystem>(name).gameObject;
+        sparks.AddComponent<MeshRenderer>();
+        return Host.MarkPrefab(sparks);
+    }
+
+    /// <summary>A player bullet prefab, as Shoot and FusionShoot fire it.</summary>
+    public static Rigidbody2D Bullet()
+    {
+        GameObject bullet = Object("PlayerBullet", tag: "PlayerBullet");
+        Add<MeshRenderer>("Body3D", bullet.transform);
+        bullet.AddComponent<CircleCollider2D>();
+        bullet.AddComponent<PlayerBulletScript>().particle = Sparks("BulletSparks");
+        Host.MarkPrefab(bullet);
+        return bullet.AddComponent<Rigidbody2D>();
+    }
+
+    public static GameObject Ground(string name, Vector2 centre, Vector2 size)
+    {
+        GameObject ground = Object(name, tag: "Ground");
+        ground.layer = LayerMask.NameToLayer("Ground");
+        ground.transform.position = centre;
+        ground.AddComponent<BoxCollider2D>().size = size;
+        return ground;
+    }
+
+    public static CameraScript Camera()
+    {
+        CameraScript cam = Add<UnityEngine.Camera>("Camera").gameObject.AddComponent<CameraScript>();
+        cam.CameraSpeed = 0.1f;
+        return cam;
+    }
+
+    static readonly string[] Probes =
+    {
+        "groundCheck_right 0.5 -1.1", "groundCheck_left -0.5 -1.1", "groundCheck_bot 0 -1.1",
+        "wallCheck_right_top 0.6 0.5", "wallCheck_right_mid 0.6 0", "wallCheck_right_down 0.6 -0.5",
+        "wallCheck_left_top -0.6 0.5", "wallCheck_left_mid -0.6 0", "wallCheck_left_down -0.6 -0.5",
+    };
+
+    /// <summary>
+    /// A player with its probes, gun, aim, gravity effects, shield and death sparks; Player1 also
+    /// carries the tether. Build it inside Host.Build, with the Camera.
+    /// </summary>
+    public static PlayerControllerScript Player(string name, Vector3 position)
+    {
+        GameObject p = Object(name, tag: "Player");
+        p.transform.position = position;
+        p.AddComponent<Rigidbody2D>();
+        p.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        Sound(p, "Jump_01");
+        Sound(p, "Death");
+        p.AddComponent<AudioController>();
+        GameObject gun = Object("Gun", p.transform);
+        gun.transform.localPosition = new Vector3(0.8f, 0, 0);
+        Sound(gun, "Shot_01");
+        gun.AddComponent<AudioController>();
+        Object("Target", Object("TargetRotator", p.transform).transform);
+        foreach (string probe in Probes)
+        {
+            string[] parts = probe.Split(' ');
+            Object(parts[0], p.transform).transform.localPosition = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), 0);
+        }
+        Add<ParticleSystem>("GravityEffectUp", p.transform);
+        Add<ParticleSystem>("GravityEffectDown", p.transform);
+        GameObject shield = Object("Shield", p.transform);
+        shield.AddComponent<CircleCollider2D>();
+        shield.AddComponent<ShieldColliderScript>().timeRemoved = 2f;
+        Add<MeshRenderer>("Body3D", shield.transform).gameObject.AddComponent<Rigidbody>();
+        p.AddComponent<ShieldScript>().shieldColor = new Color32(0, 255, 255, 255);
+        PlayerControllerScript controller = p.AddComponent<PlayerControllerScript>();
+        controller.playerName = name;
+        controller.jumpCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+        controller.distancesides = 0.5f;
+        controller.particle = Sparks("DeathSparks");
+        if (name == "Player1")
+        {
+            p.AddComponent<SpringJoint2D>().distance = 10f;
+            Sound(p, "Link_01");
+            LinkScript link = p.AddComponent<LinkScript>();
+            link.Bolt = Object("Bolt");
+            link.Light = Object("LinkLight");
+            link.Light.SetActive(false);
+            link.lightTime = 0.1f;
+        }
+        return controller;
+    }
+
     /// <summary>Holds a button for one frame.</summary>
     public static void Press(string button)
     {
