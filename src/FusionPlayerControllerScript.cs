@@ -224,6 +224,7 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 
 		// Holding together sets propulse_jetpack; FixedUpdate reads it and then resets it each
 		// physics step.
+		if(!CheckButtonPressed("JetPack")) jetpackButtonReleased = true;
 		if(CheckButtonPressed("JetPack"))
 		{
 			propulse_jetpack = true;
@@ -398,6 +399,7 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 			forcex *= 0.6f;
 		
 			float val = jumpElapsed / jumpDuration;
+			GetComponent<Rigidbody2D>().AddForce(new Vector2(forcex, jumpForce * jumpCurve.Evaluate(val)));
 		
 			jetpackCoolDown = false;
 			jetpackActive = true;
@@ -416,7 +418,7 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 				GetComponent<Rigidbody2D>().AddForce(Vector2.up * actual_force);    
 				jetpackfuel -= deltaFuel;
 		        // Running out disables the jetpack until fuel refills above jetpackMinFuelToUse,
-		        // and jetpackButtonReleased stays false.
+		        // and until both players have let go of the button.
 		        if (jetpackfuel < 0)
 		        {
 		            jetpackfuel = 0;
