@@ -133,6 +133,36 @@ public static class Scene
         return controller;
     }
 
+    /// <summary>The fused player with the children its controller looks up; active unless told.</summary>
+    public static FusionPlayerControllerScript FusionPlayer(Vector3 position, bool active = true)
+    {
+        GameObject f = Object("FusionPlayer", tag: "Player");
+        f.transform.position = position;
+        f.AddComponent<Rigidbody2D>();
+        f.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+        Sound(f, "FusionTryJump");
+        Sound(f, "Jetpack");
+        f.AddComponent<AudioController>();
+        foreach (string child in new[] { "TargetRotatorP1", "TargetRotatorP2", "P1_Movement", "P2_Movement", "Core" })
+            Object(child, f.transform);
+        Add<ParticleSystem>("JetPack", f.transform);
+        Add<ParticleSystem>("Sparks", f.transform);
+        Add<Light>("JumpLight", f.transform);
+        foreach (string probe in Probes)
+        {
+            string[] parts = probe.Split(' ');
+            Object(parts[0], f.transform).transform.localPosition = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), 0);
+        }
+        FusionPlayerControllerScript controller = f.AddComponent<FusionPlayerControllerScript>();
+        controller.jumpCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+        controller.distancesides = 0.5f;
+        controller.jetpackfuel = 10f;
+        controller.deltaFuel = 1f;
+        controller.deltaFuelRecover = 0.5f;
+        f.SetActive(active);
+        return controller;
+    }
+
     /// <summary>Holds a button for one frame.</summary>
     public static void Press(string button)
     {
