@@ -62,6 +62,16 @@ public static class Scene
         return bullet.AddComponent<Rigidbody2D>();
     }
 
+    /// <summary>A player bullet in flight, fired by shooter.</summary>
+    public static PlayerBulletScript Shot(string shooter, Vector2 velocity = default(Vector2))
+    {
+        Rigidbody2D bullet = UnityEngine.Object.Instantiate(Bullet());
+        bullet.velocity = velocity;
+        PlayerBulletScript script = bullet.GetComponent<PlayerBulletScript>();
+        script.shooter = shooter;
+        return script;
+    }
+
     public static GameObject Ground(string name, Vector2 centre, Vector2 size)
     {
         GameObject ground = Object(name, tag: "Ground");
