@@ -10,7 +10,11 @@ public static class Scene
     public static GameObject Object(string name, Transform parent = null, string tag = null)
     {
         GameObject go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent;
+        if (parent != null)
+        {
+            go.transform.parent = parent;
+            go.transform.localPosition = Vector3.zero;
+        }
         if (tag != null) go.tag = tag;
         return go;
     }
