@@ -155,11 +155,13 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
+        // As the engine gives them: in [0, 360), but within 0.0001 below zero an angle stays a
+        // small negative.
         static float Wrap(double radians)
         {
             double d = radians * Mathf.Rad2Deg % 360.0;
-            if (d < 0) d += 360.0;
-            if (d >= 359.99995) d = 0;
+            if (d < -0.0001) d += 360.0;
+            else if (d > 359.9999) d -= 360.0;
             return (float)d;
         }
 
