@@ -838,14 +838,15 @@ public class Boss2MovementScript : MonoBehaviour {
 
 	bool RotateToProtected(){
 		bool s1 = false, s2 = false;
-		if (shooter1.transform.eulerAngles.z > 0) {
+		// Within one 2 degree step of zero counts as there, since float rotations rarely land on it.
+		if (shooter1.transform.eulerAngles.z > 1) {
 			shooter1.transform.Rotate (-Vector3.forward * 2);
 		} else {
 			s1 = true;
 			shooter1.transform.eulerAngles = Vector3.zero;
 		}
 		
-		if (shooter2.transform.eulerAngles.z > 0) {
+		if (shooter2.transform.eulerAngles.z > 1) {
 			shooter2.transform.Rotate (-Vector3.forward * 2);
 		} else {
 			// The shooters are set flat again before the boss leaves the vulnerable phase.
