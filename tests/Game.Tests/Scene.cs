@@ -171,6 +171,7 @@ public static class Scene
         controller.jumpCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
         controller.distancesides = 0.5f;
         controller.jetpackfuel = 10f;
+        controller.particle = Sparks("DeathSparks");
         controller.deltaFuel = 1f;
         controller.deltaFuelRecover = 0.5f;
         f.SetActive(active);
