@@ -151,7 +151,7 @@ namespace UnityEngine
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
         internal Material() { properties["_Color"] = Color.white; }
-        public Material(Material source) { properties = new Dictionary<string, object>(source.properties); }
+        internal Material(Material source) { properties = new Dictionary<string, object>(source.properties); }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 

@@ -56,7 +56,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)
@@ -78,10 +77,9 @@ namespace UnityEngine
 
         public void SetActive(bool value) { Engine.SetActive(this, value); }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            Component c = (Component)Activator.CreateInstance(type);
+            T c = Activator.CreateInstance<T>();
             Engine.Attach(this, c);
             return c;
         }
@@ -131,7 +129,6 @@ namespace UnityEngine
             foreach (Transform child in go.trans.children) Collect(child.gameObject, found);
         }
 
-        public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null); }
         public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value); }
 
         public static GameObject Find(string name)
@@ -163,7 +160,6 @@ namespace UnityEngine
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
         // What a built-in component does when it comes to life, and how it is copied.

@@ -191,7 +191,7 @@ public class EnemyTests : SceneTest
         Scene.Enter(shots[1], Scene.Ground("Floor", Vector2.zero, new Vector2(1, 1)).transform);
         Assert.Equal(180f, GameObject.Find("EnemySparks(Clone)").transform.eulerAngles.z, 3);
         Assert.Equal(Color.magenta, GameObject.Find("EnemySparks(Clone)").GetComponent<Renderer>().material.color);
-        shots[2].SendMessage("OnBecameInvisible");
+        shots[2].SendMessage("OnBecameInvisible", null);
         Scene.Enter(shots[3], player);
         Scene.Enter(shots[3], player);
         Host.Frame();
@@ -229,7 +229,7 @@ public class EnemyTests : SceneTest
         Scene.Enter(mines[2], Scene.Shot("Player1"));
         Assert.True(player.dying);
         Assert.Equal(3, GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "ExplosionSound(Clone)"));
-        parent.transform.Find("Body").SendMessage("OnBecameInvisible");
+        parent.transform.Find("Body").SendMessage("OnBecameInvisible", null);
         Host.Frame();
         Assert.False(mines[0] || mines[1] || mines[2] || parent || sound);
         Assert.Equal(3.66f, blast.transform.localScale.y, 3);
