@@ -4,19 +4,6 @@ using Xunit;
 
 public class BeltFanTests : SceneTest
 {
-    GenericCheckpointMasterScript checkpoint;
-
-    void Level(System.Action build)
-    {
-        Host.Build(() =>
-        {
-            Scene.Camera();
-            checkpoint = Scene.Checkpoint("Start", Scene.Object("Section").transform, initial: true);
-            build();
-        });
-        Host.Frame();
-    }
-
     static Rigidbody2D Crate(string name, Vector3 at)
     {
         Rigidbody2D crate = Scene.Add<Rigidbody2D>(name);

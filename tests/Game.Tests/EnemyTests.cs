@@ -4,20 +4,30 @@ using Xunit;
 
 public class EnemyTests : SceneTest
 {
-    GenericCheckpointMasterScript checkpoint;
     PlayerControllerScript player;
 
-    void Level(System.Action build)
+    void Enemies(System.Action build)
     {
-        Host.Build(() =>
+        Level(() =>
         {
-            Scene.Camera();
-            checkpoint = Scene.Checkpoint("Start", Scene.Object("Section").transform, initial: true);
             player = Scene.Player("Player1", Vector3.zero);
             Scene.Add<PlayerDeathScript>("DeathSplash").death_to_restart_delay = 10f;
             build();
         });
-        Host.Frame();
+    }
+
+    KamikazeScript Kamikaze(float x)
+    {
+        KamikazeScript kamikaze = null;
+        Enemies(() =>
+        {
+            kamikaze = Scene.Add<KamikazeScript>("Kamikaze");
+            kamikaze.transform.position = new Vector3(x, 0, 0);
+            kamikaze.timeToWait = 3f;
+            Scene.Add<MeshRenderer>("Body3D", kamikaze.transform);
+            kamikaze.gameObject.AddComponent<Rigidbody2D>();
+        });
+        return kamikaze;
     }
 
     static GameObject Bullet(string tag)
@@ -36,7 +46,7 @@ public class EnemyTests : SceneTest
     public void HealthFlashesOnEachHitDiesAtZeroWithItsExplosionAndDiesToAnExplosion()
     {
         HealthScript turret = null, kamikaze = null;
-        Level(() =>
+        Enemies(() =>
         {
             turret = Scene.Object("Turret").AddComponent<HealthScript>();
             Scene.Add<MeshRenderer>("Body3D", Scene.Object("TurretBody", turret.transform).transform).material.color = Color.white;
@@ -76,15 +86,7 @@ public class EnemyTests : SceneTest
     [Fact]
     public void TheKamikazeWarmsUpChargesThePlayerRestsAndKillsOnTouch()
     {
-        KamikazeScript kamikaze = null;
-        Level(() =>
-        {
-            kamikaze = Scene.Add<KamikazeScript>("Kamikaze");
-            kamikaze.transform.position = new Vector3(10, 0, 0);
-            kamikaze.timeToWait = 3f;
-            Scene.Add<MeshRenderer>("Body3D", kamikaze.transform);
-            kamikaze.gameObject.AddComponent<Rigidbody2D>();
-        });
+        KamikazeScript kamikaze = Kamikaze(10f);
         Material body = kamikaze.transform.Find("Body3D").GetComponent<Renderer>().material;
         Host.Run(1.5f);
         Assert.Equal(0.5f, body.color.r, 1);
@@ -102,15 +104,7 @@ public class EnemyTests : SceneTest
     [Fact]
     public void TheKamikazeIdlesFarFromTheCamera()
     {
-        KamikazeScript kamikaze = null;
-        Level(() =>
-        {
-            kamikaze = Scene.Add<KamikazeScript>("Kamikaze");
-            kamikaze.transform.position = new Vector3(500, 0, 0);
-            kamikaze.timeToWait = 3f;
-            Scene.Add<MeshRenderer>("Body3D", kamikaze.transform);
-            kamikaze.gameObject.AddComponent<Rigidbody2D>();
-        });
+        KamikazeScript kamikaze = Kamikaze(500f);
         Host.Run(4f);
         Assert.False(kamikaze.activated);
         Assert.Equal(Color.blue, kamikaze.transform.Find("Body3D").GetComponent<Renderer>().material.color);
@@ -123,7 +117,7 @@ public class EnemyTests : SceneTest
         Turret turret = null;
         TurretScript spinner = null;
         RotatingEnemyScript rotating = null;
-        Level(() =>
+        Enemies(() =>
         {
             turret = Scene.Add<Turret>("Cannon");
             turret.Bullet = Bullet("EnemyBullet");
@@ -172,7 +166,7 @@ public class EnemyTests : SceneTest
     public void EnemyBulletsKillClashWithPlayerBulletsAndBurst()
     {
         NormalBulletScript[] shots = null;
-        Level(() =>
+        Enemies(() =>
         {
             shots = Enumerable.Range(0, 4).Select(i =>
             {
@@ -211,7 +205,7 @@ public class EnemyTests : SceneTest
         ExpandExplosion blast = null;
         GameObject parent = null;
         SoundAfterDeath sound = null;
-        Level(() =>
+        Enemies(() =>
         {
             mines = new[] { "Mine1", "Mine2", "Mine3" }.Select(n => Scene.Add<MineScript>(n)).ToArray();
             blast = Scene.Add<ExpandExplosion>("Blast");

@@ -4,19 +4,6 @@ using Xunit;
 
 public class GateTests : SceneTest
 {
-    GenericCheckpointMasterScript checkpoint;
-
-    void Level(System.Action build)
-    {
-        Host.Build(() =>
-        {
-            Scene.Camera();
-            checkpoint = Scene.Checkpoint("Start", Scene.Object("Section").transform, initial: true);
-            build();
-        });
-        Host.Frame();
-    }
-
     [Fact]
     public void AShotBridgeSwitchDropsItsPlanksDiftimeApartOnce()
     {

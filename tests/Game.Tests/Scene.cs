@@ -99,6 +99,15 @@ public static class Scene
         "wallCheck_left_top -0.6 0.5", "wallCheck_left_mid -0.6 0", "wallCheck_left_down -0.6 -0.5",
     };
 
+    static void AddProbes(Transform body)
+    {
+        foreach (string probe in Probes)
+        {
+            string[] parts = probe.Split(' ');
+            Object(parts[0], body).transform.localPosition = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), 0);
+        }
+    }
+
     /// <summary>
     /// A player with its probes, gun, aim, gravity effects, shield and death sparks; Player1 also
     /// carries the tether. Build it inside Host.Build, with the Camera.
@@ -117,11 +126,7 @@ public static class Scene
         Sound(gun, "Shot_01");
         gun.AddComponent<AudioController>();
         Object("Target", Object("TargetRotator", p.transform).transform);
-        foreach (string probe in Probes)
-        {
-            string[] parts = probe.Split(' ');
-            Object(parts[0], p.transform).transform.localPosition = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), 0);
-        }
+        AddProbes(p.transform);
         Add<ParticleSystem>("GravityEffectUp", p.transform);
         Add<ParticleSystem>("GravityEffectDown", p.transform);
         GameObject shield = Object("Shield", p.transform);
@@ -162,11 +167,7 @@ public static class Scene
         Add<ParticleSystem>("JetPack", f.transform);
         Add<ParticleSystem>("Sparks", f.transform);
         Add<Light>("JumpLight", f.transform);
-        foreach (string probe in Probes)
-        {
-            string[] parts = probe.Split(' ');
-            Object(parts[0], f.transform).transform.localPosition = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]), 0);
-        }
+        AddProbes(f.transform);
         FusionPlayerControllerScript controller = f.AddComponent<FusionPlayerControllerScript>();
         controller.jumpCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
         controller.distancesides = 0.5f;

@@ -37,6 +37,20 @@ public abstract class SceneTest : IDisposable
             .SetValue(null, Path.Combine(StatsFolder, "Dualtron"));
     }
 
+    protected GenericCheckpointMasterScript checkpoint;
+
+    /// <summary>A level with the Camera and an initial checkpoint that records play events, and more.</summary>
+    protected void Level(Action build)
+    {
+        Host.Build(() =>
+        {
+            Scene.Camera();
+            checkpoint = Scene.Checkpoint("Start", Scene.Object("Section").transform, initial: true);
+            build();
+        });
+        Host.Frame();
+    }
+
     /// <summary>Equal within the engine's tolerance for vectors.</summary>
     protected static void Near(Vector3 expected, Vector3 actual)
     {

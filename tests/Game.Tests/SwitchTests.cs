@@ -4,23 +4,19 @@ using Xunit;
 
 public class SwitchTests : SceneTest
 {
-    GenericCheckpointMasterScript checkpoint;
     CatapultScript catapult;
     PlayerControllerScript player;
 
-    void Level(System.Action more)
+    void Machines(System.Action more)
     {
-        Host.Build(() =>
+        Level(() =>
         {
-            Scene.Camera();
-            checkpoint = Scene.Checkpoint("Start", Scene.Object("Section").transform, initial: true);
             player = Scene.Player("Player1", Vector3.zero);
             catapult = Scene.Object("Catapult").AddComponent<CatapultScript>();
             Scene.Object("Body3D", catapult.transform);
             Scene.Object("Body3D_Activated", catapult.transform);
             more();
         });
-        Host.Frame();
     }
 
     static WireScript Wire(Transform parent)
@@ -41,7 +37,7 @@ public class SwitchTests : SceneTest
     {
         TriggerScript trigger = null;
         WireScript wire = null;
-        Level(() =>
+        Machines(() =>
         {
             Transform machine = Scene.Object("Switch").transform;
             trigger = Scene.Add<TriggerScript>("Trigger", machine);
@@ -76,7 +72,7 @@ public class SwitchTests : SceneTest
     public void TheCatapultLaunchesThePlayerOnItAndShowsItsRaisedBodyBriefly()
     {
         CatapultTriggerScript trigger = null;
-        Level(() =>
+        Machines(() =>
         {
             Transform machine = Scene.Object("CatapultSwitch").transform;
             trigger = Scene.Add<CatapultTriggerScript>("Trigger", machine);
