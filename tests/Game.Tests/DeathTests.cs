@@ -5,7 +5,6 @@ using Xunit;
 public class DeathTests : SceneTest
 {
     PlayerControllerScript p1, p2;
-    GenericCheckpointMasterScript checkpoint;
     GameObject section, floor, enemy;
     MeshRenderer wall;
     CameraScript cam;

@@ -4,7 +4,6 @@ using Xunit;
 public class PlayerTests : SceneTest
 {
     PlayerControllerScript p1, p2;
-    GenericCheckpointMasterScript checkpoint;
     GameObject ground;
 
     void Level(Vector3 p1At, bool two = false, bool onGround = true)

@@ -6,7 +6,6 @@ public class TransitionTests : SceneTest
 {
     GameObject transitionMenu;
     TransitionMenuControllerScript controller;
-    GenericCheckpointMasterScript checkpoint;
 
     static TransitionButtonScript Option(string action, Transform menu)
     {

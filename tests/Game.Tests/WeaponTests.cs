@@ -4,7 +4,6 @@ using Xunit;
 public class WeaponTests : SceneTest
 {
     PlayerControllerScript p1, p2;
-    GenericCheckpointMasterScript checkpoint;
     GameObject transferGun;
     Shoot gun;
 
