@@ -372,12 +372,10 @@ namespace UnityEngine
                         if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(pair.to, Copy(f.GetValue(pair.from), map, seen));
             foreach (GameObject go in Tree(root))
             {
-                go.inScene = true;
-                objects.Add(go);
+                Register(go);
                 behaviours.AddRange(go.components.OfType<MonoBehaviour>());
             }
-            if (buildDepth > 0) pendingWake.AddRange(Tree(root));
-            else if (root.activeInHierarchy) Enable(root);
+            if (buildDepth == 0 && root.activeInHierarchy) Enable(root);
             return map[original];
         }
 

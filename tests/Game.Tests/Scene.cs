@@ -108,19 +108,25 @@ public static class Scene
         }
     }
 
+    // A Player-tagged body with its collider and the sounds its AudioController plays.
+    static GameObject Body(string name, Vector3 position, Vector2 size, params string[] sounds)
+    {
+        GameObject body = Object(name, tag: "Player");
+        body.transform.position = position;
+        body.AddComponent<Rigidbody2D>();
+        body.AddComponent<BoxCollider2D>().size = size;
+        foreach (string sound in sounds) Sound(body, sound);
+        body.AddComponent<AudioController>();
+        return body;
+    }
+
     /// <summary>
     /// A player with its probes, gun, aim, gravity effects, shield and death sparks; Player1 also
     /// carries the tether. Build it inside Host.Build, with the Camera.
     /// </summary>
     public static PlayerControllerScript Player(string name, Vector3 position)
     {
-        GameObject p = Object(name, tag: "Player");
-        p.transform.position = position;
-        p.AddComponent<Rigidbody2D>();
-        p.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        Sound(p, "Jump_01");
-        Sound(p, "Death");
-        p.AddComponent<AudioController>();
+        GameObject p = Body(name, position, new Vector2(1, 2), "Jump_01", "Death");
         GameObject gun = Object("Gun", p.transform);
         gun.transform.localPosition = new Vector3(0.8f, 0, 0);
         Sound(gun, "Shot_01");
@@ -155,13 +161,7 @@ public static class Scene
     /// <summary>The fused player with the children its controller looks up; active unless told.</summary>
     public static FusionPlayerControllerScript FusionPlayer(Vector3 position, bool active = true)
     {
-        GameObject f = Object("FusionPlayer", tag: "Player");
-        f.transform.position = position;
-        f.AddComponent<Rigidbody2D>();
-        f.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
-        Sound(f, "FusionTryJump");
-        Sound(f, "Jetpack");
-        f.AddComponent<AudioController>();
+        GameObject f = Body("FusionPlayer", position, new Vector2(2, 2), "FusionTryJump", "Jetpack");
         foreach (string child in new[] { "TargetRotatorP1", "TargetRotatorP2", "P1_Movement", "P2_Movement", "Core" })
             Object(child, f.transform);
         Add<ParticleSystem>("JetPack", f.transform);
