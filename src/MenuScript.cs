@@ -380,19 +380,19 @@ public class MenuScript : MonoBehaviour
 			alreadyMoved = false;
 		}
 		
+		// Maintain our main option list
+		for (int i=0; i<levels.Count; i++)
+		{
+			// Do stuff to make every option unselected
+			levels[i].Deactivate();
+		}
+		
+		levels[levelselected].Activate();
+
 		// Stats are refreshed only on a change, since UpdateLevelStats does seven scene-wide
 		// Finds.
 		if (selectionChanged)
 		{
-			// Maintain our main option list
-			for (int i=0; i<levels.Count; i++)
-			{
-				// Do stuff to make every option unselected
-				levels[i].Deactivate();
-			}
-			
-			levels[levelselected].Activate();
-
 			UpdateLevelStats(levelselected);
 		}
 		
