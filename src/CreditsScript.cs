@@ -18,6 +18,7 @@ public class CreditsScript : MonoBehaviour {
     bool prevActivate;
     float startPosX;
     bool scrolling;
+    bool transitionQueued;
     public static void ShowCredits()
     {
         activate = true;
@@ -74,10 +75,9 @@ public class CreditsScript : MonoBehaviour {
                     players.transform.position += Vector3.right * vel*2.0f*Time.deltaTime;
                     players.transform.Rotate(rotAxe * (vel / 3.0f) * Time.deltaTime);
                 }
-                else
+                else if (!transitionQueued)
                 {
-                    // This runs every frame once the players are past the limit, so ShowTransition
-                    // is invoked repeatedly.
+                    transitionQueued = true;
                     Invoke("ShowTransition", 1);
                 }
             }

@@ -59,7 +59,7 @@ public class CreditsTests : SceneTest
 
         Host.Run(3f);
         Assert.True(credits.players.transform.position.x >= 115f + 8000f);
-        Assert.NotNull(GameObject.Find("TotalTime"));
+        Assert.Single(Object.FindObjectsOfType(typeof(GUIText)), text => text.name == "TotalTime");
         Assert.True(transitionMenu.activeSelf);
     }
 }
