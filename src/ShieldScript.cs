@@ -48,20 +48,18 @@ public class ShieldScript : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Activating again while active only resets the timer to 10 s.
+    /// Activating again while active only resets the timer to ShieldTime.
     /// </summary>
     public void Activate() {
         if (!active_) {
             active_ = true;
             transform.Find("Shield").gameObject.SetActive(true);
-            // This always sets 10 s, not ShieldTime, so the two must match or the shrink starts at
-            // a size other than maxSize.
-            timeLeft = 10f;
+            timeLeft = ShieldTime;
             shieldColor.a = maxAlpha;
             transform.Find("Shield").transform.Find("Body3D").GetComponent<MeshRenderer>().material.color = shieldColor;
             transform.Find("Shield").transform.Find("Body3D").GetComponent<Rigidbody>().angularVelocity = new Vector3(0, 1, 0);
         } else {
-            timeLeft = 10f;
+            timeLeft = ShieldTime;
         }
     }
 

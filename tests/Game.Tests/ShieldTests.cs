@@ -59,7 +59,13 @@ public class ShieldTests : SceneTest
     public void AlonePlayerTakesTheShieldItself()
     {
         Level(two: false);
+        ShieldScript shield = p1.GetComponent<ShieldScript>();
+        shield.ShieldTime = 5f;
         Scene.Enter(item, p1);
-        Assert.True(p1.GetComponent<ShieldScript>().active_);
+        Assert.True(shield.active_);
+        Assert.Equal(5f, shield.timeLeft);
+        Host.Run(1f);
+        shield.Activate();
+        Assert.Equal(5f, shield.timeLeft);
     }
 }
