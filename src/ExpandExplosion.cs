@@ -13,14 +13,15 @@ public class ExpandExplosion : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Grows by a tenth of the remaining height each frame, so it only nears the maximum; the
-		// 0.1 margin ends it.
+		// Each axis grows by a tenth of its own remaining gap each frame, so it only nears the
+		// maximum; the 0.1 margin ends it.
 		float delta = (ExplosionYMax - transform.localScale.y) * 0.1f;
+		float deltaX = (ExplosionXMax - transform.localScale.x) * 0.1f;
 		if (transform.localScale.y < ExplosionYMax) {
 			transform.localScale += new Vector3 (0, delta, 0);
 		}
 		if (transform.localScale.x < ExplosionXMax) {
-			transform.localScale += new Vector3 (delta, 0, 0);
+			transform.localScale += new Vector3 (deltaX, 0, 0);
 		}
 		if (transform.localScale.y >= ExplosionYMax - 0.1 &&
 			transform.localScale.x >= ExplosionXMax - 0.1) {

@@ -202,7 +202,7 @@ public class EnemyTests : SceneTest
     public void MinesExplosionsAndCleanupsDoTheirPart()
     {
         MineScript[] mines = null;
-        ExpandExplosion blast = null;
+        ExpandExplosion blast = null, wide = null;
         GameObject parent = null;
         SoundAfterDeath sound = null;
         Enemies(() =>
@@ -210,6 +210,10 @@ public class EnemyTests : SceneTest
             mines = new[] { "Mine1", "Mine2", "Mine3" }.Select(n => Scene.Add<MineScript>(n)).ToArray();
             blast = Scene.Add<ExpandExplosion>("Blast");
             blast.time = 0.1f;
+            wide = Scene.Add<ExpandExplosion>("WideBlast");
+            wide.time = 0.1f;
+            wide.ExplosionXMax = 12f;
+            wide.ExplosionYMax = 5f;
             parent = Scene.Object("Cannon");
             Scene.Add<DestroyOutOfCameraScript>("Body", parent.transform);
             sound = Scene.Add<AudioSource>("Boom").gameObject.AddComponent<SoundAfterDeath>();
@@ -230,6 +234,6 @@ public class EnemyTests : SceneTest
         Host.Run(0.8f);
         Assert.True(blast);
         Host.Run(0.4f);
-        Assert.False(blast);
+        Assert.False(blast || wide);
     }
 }
