@@ -34,7 +34,7 @@ public abstract class SceneTest : IDisposable
         if (Directory.Exists(StatsFolder)) Directory.Delete(StatsFolder, true);
         Directory.CreateDirectory(StatsFolder);
         typeof(GameStats).GetField("appdata_dualtron", BindingFlags.Static | BindingFlags.NonPublic)
-            .SetValue(null, Path.Combine(StatsFolder, "Dualtron"));
+            .SetValue(null, Path.Combine(StatsFolder, "stats"));
     }
 
     protected GenericCheckpointMasterScript checkpoint;
