@@ -418,7 +418,7 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 				GetComponent<Rigidbody2D>().AddForce(Vector2.up * actual_force);    
 				jetpackfuel -= deltaFuel;
 		        // Running out disables the jetpack until fuel refills above jetpackMinFuelToUse,
-		        // and until both players have let go of the button.
+		        // and until the players stop holding the button together.
 		        if (jetpackfuel < 0)
 		        {
 		            jetpackfuel = 0;
