@@ -86,7 +86,6 @@ public class MenuTests : SceneTest
         Host.Run(3f);
         Assert.Equal(0f, menu.cam.transform.position.x, 2);
         Scene.Press("MenuSelect");
-        Host.Frame();
         Assert.Equal(Color.blue, menu.levels[0].GetComponent<TextMesh>().color);
         Assert.Equal(Color.white, menu.levels[1].GetComponent<TextMesh>().color);
     }
