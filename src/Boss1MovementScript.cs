@@ -438,7 +438,7 @@ public class Boss1MovementScript : MonoBehaviour
         {
             for (int i = 0; i < gunList.Count; i++)
             {
-                Shoot(i, Vector3.Normalize(transform.position - gunList[i].position));
+                Shoot(i, Vector3.Normalize(gunList[i].position - transform.position));
             }
             shootElapsedRate = 0.0f;
         }
