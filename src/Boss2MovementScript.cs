@@ -733,8 +733,8 @@ public class Boss2MovementScript : MonoBehaviour {
 	}
 
 	bool StartVulnerable(){
-		float offset1 = vertExpStartHeight - shooter1.transform.localPosition.y;
-		float offset2 = -vertExpStartHeight - shooter2.transform.localPosition.y;
+		float offset1 = vulnerableStartHeight - shooter1.transform.localPosition.y;
+		float offset2 = -vulnerableStartHeight - shooter2.transform.localPosition.y;
 		
 		float dist1 = Mathf.Abs (offset1);
 		float dist2 = Mathf.Abs (offset2);

@@ -99,7 +99,7 @@ public class BossTests : SceneTest
         Boss1Level();
         up.bossState = down.bossState = attack[0];
         List<States> seen = new List<States> { attack[0] };
-        bool laser = false, marker = false, arms = false, bullets = false;
+        bool laser = false, marker = false, arms = false, bullets = false, outward = false;
         for (int i = 0; i < 1500 && seen.Count <= attack.Length; i++)
         {
             Host.Frame();
@@ -107,11 +107,14 @@ public class BossTests : SceneTest
             laser |= up.laser.activeSelf;
             marker |= up.targetMarker.activeSelf;
             arms |= up.TwoSideLaserLeft.gameObject.activeSelf;
-            bullets |= GameObject.Find("BossBullet(Clone)") != null;
+            GameObject shot = GameObject.Find("BossBullet(Clone)");
+            if (shot && !bullets) outward = Vector3.Angle(shot.GetComponent<Rigidbody2D>().velocity, shot.transform.position - (shot.transform.position.y > -1.5f ? up : down).transform.position) < 90;
+            bullets |= shot != null;
         }
         Assert.Equal(attack, seen.Take(attack.Length));
         Assert.Contains(seen[attack.Length], Heads);
         Assert.Equal(attack[0] == States.Shooting, bullets);
+        Assert.Equal(bullets, outward);
         Assert.Equal(attack[0] == States.SelectSweepSide, laser);
         Assert.Equal(attack[0] == States.ActivateTarget, marker);
         Assert.Equal(attack[0] == States.ShowTwoSideGun, arms);
@@ -225,6 +228,7 @@ public class BossTests : SceneTest
             Scene.Camera();
             Scene.FusionPlayer(Vector3.zero);
             boss = Boss2();
+            boss.vulnerableStartHeight = 0.5f;
         });
         Boss2MovementScript.BossStates[] heads = { Boss2MovementScript.BossStates.StartVulnerable, Boss2MovementScript.BossStates.StartMining, Boss2MovementScript.BossStates.SelectLaserSide, Boss2MovementScript.BossStates.StartVertExplosion, Boss2MovementScript.BossStates.RecoverStart };
         List<Boss2MovementScript.BossStates> seen = new List<Boss2MovementScript.BossStates> { boss.bossState };
