@@ -23,13 +23,13 @@ namespace Zendato
 		private AIState	nextState;
 
 		/// <summary>
-		/// Recurses through the whole tree, passing the same initState to every level. Each level
-		/// picks as its next state the child whose stateId matches.
+		/// Recurses through the whole tree, passing each child its own initState field. Each level
+		/// picks as its next state the child whose stateId matches the initState it was given.
 		/// </summary>
 		public void Initialize(GameObject parent, string initState){
 			owner = parent;
 			foreach(AIState currentChild in states){
-				currentChild.Initialize(parent, initState);
+				currentChild.Initialize(parent, currentChild.initState);
 				currentChild.parentState = this;
 
 				if(currentChild.stateId == initState)

@@ -180,10 +180,12 @@ public class BossTests : SceneTest
     }
 
     [Fact]
-    public void AStateMachineExitsBeforeItEntersAndIgnoresUnknownStates()
+    public void AStateMachineExitsBeforeItEntersIgnoresUnknownStatesAndStartsNestedMachinesAtTheirOwnInitialState()
     {
         Recorder owner = Scene.Object("Owner").AddComponent<Recorder>();
-        AIState root = State("Root", "", "", "", State("A", "Enter", "Tick", "Exit"), State("B", "Enter", "Tick", "Exit"));
+        AIState nested = State("B", "Enter", "Tick", "Exit", State("B1", "Enter", "Tick", "Exit"), State("B2", "Enter", "Tick", "Exit"));
+        nested.initState = "B2";
+        AIState root = State("Root", "", "", "", State("A", "Enter", "Tick", "Exit"), nested);
         root.Initialize(owner.gameObject, "A");
         root.Update();
         root.Update();
@@ -191,7 +193,8 @@ public class BossTests : SceneTest
         root.Update();
         root.NextState("B");
         root.Update();
-        Assert.Equal(new[] { "enter A", "update A", "update A", "update A", "exit A", "enter B" }, owner.calls);
+        root.Update();
+        Assert.Equal(new[] { "enter A", "update A", "update A", "update A", "exit A", "enter B", "enter B2" }, owner.calls);
     }
 
     Boss2MovementScript Boss2()
