@@ -46,6 +46,11 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type); }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -67,7 +72,11 @@ namespace UnityEngine
             if (inScene) Engine.Register(this);
         }
 
-        public Transform transform { get { return trans; } }
+        // As in the engine, a destroyed object's transform can no longer be reached.
+        public Transform transform
+        {
+            get { if (destroyed) throw new MissingReferenceException("The GameObject " + name + " has been destroyed"); return trans; }
+        }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
