@@ -58,9 +58,9 @@ public class KamikazeScript : MonoBehaviour {
                     //Aproximate the player desv but doesn't do a correct prediction DO NOT REMOVE
                     if (timeMoving<timeToFollow){
 					    // Looked up again each frame, since the player object may have been
-					    // replaced.
+					    // replaced; while none is found, the charge keeps its last direction.
 					    player = GameObject.Find (playerName);
-					    dir =  (player.transform.position - transform.position);
+					    if (player) dir =  (player.transform.position - transform.position);
 				    }
                     GetComponent<Rigidbody2D>().AddForce(dir.normalized * forceMagnitude, ForceMode2D.Force);
                 }

@@ -99,6 +99,11 @@ public class EnemyTests : SceneTest
 
         Scene.Enter(kamikaze, player);
         Assert.True(player.dying);
+        Object.Destroy(player.gameObject);
+        RunTo(7.9f);
+        Vector2 coasting = kamikaze.GetComponent<Rigidbody2D>().velocity;
+        RunTo(8.5f);
+        Assert.True((kamikaze.GetComponent<Rigidbody2D>().velocity - coasting).magnitude > 10f);
     }
 
     [Fact]
