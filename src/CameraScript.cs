@@ -236,8 +236,9 @@ public class CameraScript : MonoBehaviour {
     /* If the player dies, camera should still update it's position */
     void UpdateTargetpos ()
     {
-        // P1 tests false once its object is destroyed, so the target then holds still.
-        if( !Boss2Mode && P1 )
+        // P1, or P2 with two players, tests false once its object is destroyed, so the target then
+        // holds still.
+        if( !Boss2Mode && P1 && (!TwoPlayers || P2) )
         {
             if (TwoPlayers)
             {

@@ -40,6 +40,9 @@ public class CameraTests : SceneTest
         p1.transform.position = new Vector3(-30, 0, 0);
         cam.RestartCamera();
         Assert.Equal(-5.05f, cam.transform.position.x, 3);
+        Object.Destroy(p2.gameObject);
+        Host.Run(1f);
+        Assert.Equal(-5.05f, cam.transform.position.x, 3);
         cam.SetBoss2Cam(50f);
         Host.Run(4f);
         Assert.Equal(50f, cam.transform.position.x, 2);
