@@ -838,15 +838,16 @@ public class Boss2MovementScript : MonoBehaviour {
 
 	bool RotateToProtected(){
 		bool s1 = false, s2 = false;
-		// Within one 2 degree step of zero counts as there, since float rotations rarely land on it.
-		if (shooter1.transform.eulerAngles.z > 1) {
+		// Within one degree of zero, either side, counts as there, since float rotations rarely land
+		// on it and a step just past it reads near 360.
+		if (shooter1.transform.eulerAngles.z > 1 && shooter1.transform.eulerAngles.z < 359) {
 			shooter1.transform.Rotate (-Vector3.forward * 2);
 		} else {
 			s1 = true;
 			shooter1.transform.eulerAngles = Vector3.zero;
 		}
 		
-		if (shooter2.transform.eulerAngles.z > 1) {
+		if (shooter2.transform.eulerAngles.z > 1 && shooter2.transform.eulerAngles.z < 359) {
 			shooter2.transform.Rotate (-Vector3.forward * 2);
 		} else {
 			// The shooters are set flat again before the boss leaves the vulnerable phase.
