@@ -15,12 +15,12 @@ public class Boss2ObstacleScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// With offset 0 the random range collapses to zero width, so destHeight is always exactly
-    /// midHeight; offset2 only counts on the second branch.
+    /// With offset 0, destHeight is random within heightOffset of midHeight; otherwise offset and
+    /// offset2 each move it from midHeight by that many heightOffsets.
     /// </summary>
     public void ComputeDestHeight(float offset = 0, float offset2 = 0) {
         if (offset == 0) {
-            destHeight = midHeight + Random.Range(-heightOffset * offset, heightOffset * offset);
+            destHeight = midHeight + Random.Range(-heightOffset, heightOffset);
         }
         else {
             destHeight = midHeight + heightOffset*offset2 + heightOffset * offset;

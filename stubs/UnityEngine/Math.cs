@@ -199,6 +199,7 @@ namespace UnityEngine
         public static int FloorToInt(float f) { return ToInt(Math.Floor(f)); }
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int RoundToInt(float f) { return ToInt(Math.Round(f)); }
+        public static int CeilToInt(float f) { return ToInt(Math.Ceiling(f)); }
 
         // As under the engine's runtime, a value out of int's range converts to int.MinValue.
         static int ToInt(double d) { return d >= int.MinValue && d <= int.MaxValue ? (int)d : int.MinValue; }

@@ -280,7 +280,7 @@ public class BossTests : SceneTest
         });
         GameObject floor = Object.Instantiate(boss.KillingFloor, new Vector3(-100, 0, 0), Quaternion.identity);
         GameObject barrier = Object.Instantiate(boss.BarrierUp, new Vector3(20, 59, 34), Quaternion.Euler(0, 0, 90));
-        barrier.GetComponent<Boss2ObstacleScript>().ComputeDestHeight(0, 0);
+        barrier.GetComponent<Boss2ObstacleScript>().ComputeDestHeight(0.5f, 0);
         VertExpScript bomb = Object.Instantiate(boss.VertExp, new Vector3(10, 0, 0), Quaternion.identity).GetComponent<VertExpScript>();
         bomb.mintimeToExplode = bomb.maxtimeToExplode = 0.2f;
         Object.Destroy(boss.gameObject);
@@ -288,11 +288,11 @@ public class BossTests : SceneTest
         Assert.Equal(199f, floor.transform.position.x, 3);
         Assert.Contains(floor.transform.position.y, new[] { 45f, -43f });
         Assert.Equal(18f, barrier.transform.position.x, 3);
-        Assert.Equal(59f - 57f * 0.05f, barrier.transform.position.y, 3);
+        Assert.Equal(59f - 56f * 0.05f, barrier.transform.position.y, 3);
         Assert.True(barrier.transform.eulerAngles.z > 90f);
         Assert.True(bomb.transform.position.x < 10f);
         Host.Run(2f);
-        Assert.Equal(2f, barrier.transform.position.y, 0);
+        Assert.Equal(3f, barrier.transform.position.y, 0);
         Assert.Equal(180f, barrier.transform.eulerAngles.z, 1);
         Assert.False(bomb);
         Assert.NotNull(GameObject.Find("ExplosionSound(Clone)"));
