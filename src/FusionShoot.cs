@@ -52,7 +52,7 @@ public class FusionShoot : MonoBehaviour
 		
 		
 		// Spawns the bullet offset units away from the gun, on the side opposite its travel.
-		instantiatedBullet = Instantiate(bullet, transform.position - new Vector3(dir.x, dir.y, 0) * offset, Quaternion.Euler(dir)) as Rigidbody2D;
+		instantiatedBullet = Instantiate(bullet, transform.position - new Vector3(dir.x, dir.y, 0) * offset, Quaternion.Euler(0, 0, rotatinglight.transform.rotation.eulerAngles.z)) as Rigidbody2D;
 		instantiatedBullet.velocity = new Vector2(dir.x * -bulletSpeed, dir.y * -bulletSpeed);
 
 		Transform t = instantiatedBullet.transform.Find("Body3D");
