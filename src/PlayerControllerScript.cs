@@ -612,14 +612,14 @@ public class PlayerControllerScript : PlayerBaseScript
 	{
 		if (activate) {
 			// Moving the collider far away disables contacts without removing it; turning off sets
-			// gravity to 10 whatever it was before, including the sign.
+			// gravity back to 10, negative while inverted.
 			BoxCollider2D capsule = GetComponent ("BoxCollider2D") as BoxCollider2D;			
 			capsule.offset = new Vector2 (0, 1000);
 			GetComponent<Rigidbody2D> ().gravityScale = 0;
 		} else {
 			BoxCollider2D capsule = GetComponent ("BoxCollider2D") as BoxCollider2D;			
 			capsule.offset = new Vector2 (0, 0);
-			GetComponent<Rigidbody2D> ().gravityScale = 10;
+			GetComponent<Rigidbody2D> ().gravityScale = inverted ? -10 : 10;
 		}
 	}
 	#endregion
