@@ -136,8 +136,11 @@ public class PlayerDeathScript : MonoBehaviour {
         } else {
             m_counter = 0;
             m_phase = RestartPhase.Idle;
-            // Sets the exact original ambient light, because the last lerp step stops short of div
-            // = 1.
+            // Sets the exact original colours and ambient light, because the last lerp step stops
+            // short of div = 1.
+            foreach (var rend in m_all_renderers) {
+                if (rend.Value != null && rend.Value.material.HasProperty("_Color")) { rend.Value.material.color = m_all_colors[rend.Key]; }
+            }
             RenderSettings.ambientLight = m_org_ambient_light;
         }
     }
