@@ -45,9 +45,8 @@ public class PauseButtonScript : MonoBehaviour {
 	void Update () {
 		if(activated==false){
 			if(textRender.fontSize>minSize){
-				// Integer division by 5 means gaps under 5 never close, leaving the size short of
-				// its limit, e.g. 66 stays 66 below a maximum of 70.
-				textRender.fontSize-=Mathf.Abs(minSize-textRender.fontSize)/5;
+				// A fifth of the gap, rounded up, so the last steps of 1 reach the limit.
+				textRender.fontSize-=Mathf.CeilToInt(Mathf.Abs(minSize-textRender.fontSize)/5f);
 			}
 			else{
 				textRender.fontSize=minSize;
@@ -55,7 +54,7 @@ public class PauseButtonScript : MonoBehaviour {
 		}
 		else{
 			if(textRender.fontSize<maxSize){
-				textRender.fontSize+=Mathf.Abs(maxSize-textRender.fontSize)/5;
+				textRender.fontSize+=Mathf.CeilToInt(Mathf.Abs(maxSize-textRender.fontSize)/5f);
 			}
 			else{
 				textRender.fontSize=maxSize;

@@ -49,7 +49,7 @@ public class TransitionButtonScript : MonoBehaviour
         {
             if (textRender.fontSize > minSize)
             {
-                textRender.fontSize -= Mathf.Abs(minSize - textRender.fontSize) / 5;
+                textRender.fontSize -= Mathf.CeilToInt(Mathf.Abs(minSize - textRender.fontSize) / 5f);
             }
             else
             {
@@ -60,7 +60,7 @@ public class TransitionButtonScript : MonoBehaviour
         {
             if (textRender.fontSize < maxSize)
             {
-                textRender.fontSize += Mathf.Abs(maxSize - textRender.fontSize) / 5;
+                textRender.fontSize += Mathf.CeilToInt(Mathf.Abs(maxSize - textRender.fontSize) / 5f);
             }
             else
             {
