@@ -49,7 +49,7 @@ public class TriggerScript : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Wire is used without a null check, so a switch with no wire found in Start fails here.
+	/// The wire is pulsed only when Start found one.
 	/// </summary>
 	void OnTriggerEnter2D (Collider2D coll){
 		if (coll.gameObject.tag == "PlayerBullet")
@@ -60,7 +60,8 @@ public class TriggerScript : MonoBehaviour {
 			Destroy(coll.gameObject);
 			SetRed();
 			Execute ();
-			Wire.Hit();
+			if (Wire != null)
+				Wire.Hit();
 		}
 	}
 
