@@ -79,8 +79,8 @@ public class WireScript : MonoBehaviour {
 		{
 			times[i] += Time.deltaTime;
 			if (times[i] > time){
-				// After removal, the next pulse shifts to index i and is skipped this frame.
-				times.RemoveAt(i);
+				// After removal, the next pulse shifts to index i, so i steps back to run it this frame.
+				times.RemoveAt(i--);
 			}
 			else
 			{
