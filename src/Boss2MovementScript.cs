@@ -484,10 +484,10 @@ public class Boss2MovementScript : MonoBehaviour {
         float offset1 = distBetweenShooters - shooter1.transform.position.y;
         float offset2 = -distBetweenShooters - shooter2.transform.position.y;
 
-        // Finishes as soon as either shooter is within 0.5 of its target, nudging shooter2 by that
-        // offset.
+        // Finishes as soon as either shooter is within 0.5 of its target, snapping that shooter
+        // onto it.
         if (Mathf.Abs (offset1) < 0.5f) {
-            shooter2.transform.position += Vector3.up * offset1;
+            shooter1.transform.position += Vector3.up * offset1;
             return true;
         } else if(Mathf.Abs (offset2) < 0.5f){
             shooter2.transform.position += Vector3.up * offset2;
