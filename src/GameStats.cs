@@ -34,9 +34,8 @@ public class LevelStats
         string f_content = sr.ReadToEnd();
         sr.Close();
 
-        // Splitting on '\n' alone leaves a '\r' on each line when the file has CRLF endings, and
-        // adjectives would keep it.
-        string[] datas = f_content.Split('\n');
+        // '\r' is dropped first, so files with CRLF endings give the same lines.
+        string[] datas = f_content.Replace("\r", "").Split('\n');
 
         time = float.Parse(datas[0]);
         adjectives[0] = datas[1];
