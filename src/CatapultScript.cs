@@ -67,8 +67,9 @@ public class CatapultScript : Triggerable {
 	}
 
 	void OnCollisionExit2D (Collision2D coll) {
-		// Any collision ending clears the player, even if the leaving object was not the player.
-		touching_player = null;
+		// Only the player leaving clears it.
+		if (coll.gameObject == touching_player)
+			touching_player = null;
 	}
 
 	public void Execute () {

@@ -99,6 +99,10 @@ public class SwitchTests : SceneTest
 
         catapult.SendMessage("OnCollisionExit2D", new Collision2D(Scene.Object("Crate")));
         catapult.Interact();
+        Assert.True(player.launch);
+        Host.Frame();
+        catapult.SendMessage("OnCollisionExit2D", new Collision2D(player.gameObject));
+        catapult.Interact();
         Assert.False(player.launch);
         Assert.Null(catapult.touching_player);
     }
