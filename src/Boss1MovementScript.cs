@@ -156,6 +156,7 @@ public class Boss1MovementScript : MonoBehaviour
                 GetComponent<AudioController>().Play("Boos1Laser");
                 break;
             case BossStates.Shooting:
+                GetComponent<AudioController>().Play("Boos1Shooting");
                 break;
             case BossStates.UpToOpen:
                 GetComponent<AudioController>().Play("Boos1Explosion");
@@ -164,6 +165,7 @@ public class Boss1MovementScript : MonoBehaviour
                 GetComponent<AudioController>().Play("Boos1Target");
                 break;
             case BossStates.ShowTwoSideGun:
+                GetComponent<AudioController>().Play("Boos1OpenArms");
                 break;
         }
     }
