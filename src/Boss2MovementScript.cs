@@ -745,8 +745,8 @@ public class Boss2MovementScript : MonoBehaviour {
 			shooter1.transform.localPosition += Vector3.up*offset1;
 			shooter2.transform.localPosition += Vector3.up*offset2;
 
-            vulnerableDestPos1 = startHeight + Random.Range(-vertExpMovingOffset, vertExpMovingOffset);
-            vulnerableDestPos2 = -startHeight + Random.Range(-vertExpMovingOffset, vertExpMovingOffset);
+            vulnerableDestPos1 = startHeight + Random.Range(-vulnerableMovingOffset, vulnerableMovingOffset);
+            vulnerableDestPos2 = -startHeight + Random.Range(-vulnerableMovingOffset, vulnerableMovingOffset);
 
             vulnerableTimeElapsed = 0;
 			return true;
