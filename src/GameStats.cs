@@ -26,10 +26,9 @@ public class LevelStats
     }
 
     /// <summary>
-    /// Despite the name, this reads the file into the fields: one value per line, in the order that
-    /// Deserialize writes them.
+    /// Reads the file into the fields: one value per line, in the order that Save writes them.
     /// </summary>
-    public void Serialize(string path) {
+    public void Load(string path) {
         StreamReader sr = new StreamReader(path, Encoding.Default);
         string f_content = sr.ReadToEnd();
         sr.Close();
@@ -47,9 +46,9 @@ public class LevelStats
     }
 
     /// <summary>
-    /// Despite the name, this writes the fields to the file, overwriting it.
+    /// Writes the fields to the file, overwriting it.
     /// </summary>
-    public void Deserialize(string path) {
+    public void Save(string path) {
         StreamWriter sw = new StreamWriter(path);
         sw.WriteLine(time);
         sw.WriteLine(adjectives[0]);
@@ -85,26 +84,26 @@ public static class GameStats
         string path2 = appdata_dualtron + "\\level2.txt";
 
         if (!File.Exists(path1))
-            level1.Deserialize(appdata_dualtron + "\\level1.txt");
+            level1.Save(appdata_dualtron + "\\level1.txt");
 
         if (!File.Exists(path2))
-            level2.Deserialize(appdata_dualtron + "\\level2.txt");
+            level2.Save(appdata_dualtron + "\\level2.txt");
     }
 
     /// <summary>
-    /// Loads both levels from disk (see Serialize's reversed naming).
+    /// Loads both levels from disk.
     /// </summary>
-    public static void SerializeLevelStats() {
-        level1.Serialize(appdata_dualtron + "\\level1.txt");
-        level2.Serialize(appdata_dualtron + "\\level2.txt");
+    public static void LoadLevelStats() {
+        level1.Load(appdata_dualtron + "\\level1.txt");
+        level2.Load(appdata_dualtron + "\\level2.txt");
     }
 
     /// <summary>
     /// Saves both levels to disk.
     /// </summary>
-    public static void DeserializeLevelStats() {
-        level1.Deserialize(appdata_dualtron + "\\level1.txt");
-        level2.Deserialize(appdata_dualtron + "\\level2.txt");
+    public static void SaveLevelStats() {
+        level1.Save(appdata_dualtron + "\\level1.txt");
+        level2.Save(appdata_dualtron + "\\level2.txt");
     }
 
     /// <summary>

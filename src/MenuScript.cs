@@ -18,7 +18,7 @@ public class MenuScript : MonoBehaviour
 	private bool alreadyMoved;
 	public Camera cam;
 	/// <summary>
-	/// Static, so it survives scene reloads; the stats folder check and stats serialization run
+	/// Static, so it survives scene reloads; the stats folder check and the stats load run
 	/// once per application run, not on every return to the menu.
 	/// </summary>
 	private static bool firstTimeHere = true;
@@ -91,7 +91,7 @@ public class MenuScript : MonoBehaviour
 		if (firstTimeHere) 
 		{
 			GameStats.CheckAppDataFolder();
-			GameStats.SerializeLevelStats();
+			GameStats.LoadLevelStats();
 			firstTimeHere = false; 
 		}
 	}

@@ -152,7 +152,7 @@ public class TransitionControllerScript : MonoBehaviour {
 
 		GameStats.UpdateLevelStats(Application.loadedLevelName,m_stats1,player1_adj,m_stats2,player2_adj);
 
-		GameStats.DeserializeLevelStats();
+		GameStats.SaveLevelStats();
 	}
 	public static void Activate()
 	{

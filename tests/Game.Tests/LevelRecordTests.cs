@@ -21,9 +21,9 @@ public class LevelRecordTests : SceneTest
         Assert.Equal(2, Directory.GetFiles(StatsFolder).Length);
 
         GameStats.UpdateLevelStats("Level2", Run(95.5f, 3, 1, 2), "Jumper", Run(200f, 0, 0, 1), "BOORING");
-        GameStats.DeserializeLevelStats();
+        GameStats.SaveLevelStats();
         GameStats.level2 = new LevelStats();
-        GameStats.SerializeLevelStats();
+        GameStats.LoadLevelStats();
 
         LevelStats record = GameStats.GetLevelStatsOfLevel("Level2");
         Assert.Equal(95.5f, record.time);

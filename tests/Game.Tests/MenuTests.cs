@@ -64,7 +64,7 @@ public class MenuTests : SceneTest
         GameStats.level1.adjectives[0] = "Jumper";
         GameStats.level1.accuracy[1] = 0.756f;
         GameStats.level1.deaths[0] = 3;
-        GameStats.DeserializeLevelStats();
+        GameStats.SaveLevelStats();
         GameStats.level1 = new LevelStats();
 
         MainMenu();

@@ -58,7 +58,7 @@ public class TransitionTests : SceneTest
         Assert.True(PauseControllerScript.stop);
 
         GameStats.level1 = new LevelStats();
-        GameStats.SerializeLevelStats();
+        GameStats.LoadLevelStats();
         Assert.Equal(3725.4f, GameStats.level1.time);
         Assert.Equal("Jumper", GameStats.level1.adjectives[0]);
         Assert.Equal(3u, GameStats.level1.deaths[0]);
