@@ -461,14 +461,14 @@ public class MenuScript : MonoBehaviour
 
 		// Seconds are split into three two-digit fields; 3725 s gives 62 then 1, 2 and 5, shown
 		// "01 : 02 : 05".
-		int i = Mathf.RoundToInt(stats.time);
-		int hours = i / 60;
-		int days = hours / 60;
-		hours -= 60 * days;
-		int minutes = i % 60;
-		T7.text = (days > 0 ? (days > 9 ? days.ToString () : "0" + days.ToString ()) : "00")
-					+ (hours > 0 ? " : " + (hours > 9 ? hours.ToString () : "0" + hours.ToString ()) : " : 00")
-					+ (minutes > 0 ? " : " + (minutes > 9 ? minutes.ToString () : "0" + minutes.ToString ()) : " : 00");
+		int totalSeconds = Mathf.RoundToInt(stats.time);
+		int minutes = totalSeconds / 60;
+		int hours = minutes / 60;
+		minutes -= 60 * hours;
+		int seconds = totalSeconds % 60;
+		T7.text = (hours > 0 ? (hours > 9 ? hours.ToString () : "0" + hours.ToString ()) : "00")
+					+ (minutes > 0 ? " : " + (minutes > 9 ? minutes.ToString () : "0" + minutes.ToString ()) : " : 00")
+					+ (seconds > 0 ? " : " + (seconds > 9 ? seconds.ToString () : "0" + seconds.ToString ()) : " : 00");
 	}
 	
 	void BadgesUpdate()
