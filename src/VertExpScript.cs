@@ -40,10 +40,10 @@ public class VertExpScript : MonoBehaviour
 		if (Random.Range(0.0f,1.0f) > 0.5f)
 		{
 			float distance =  transform.position.x - player.position.x;
-			float explodeTimeBradalia = distance / 180 + Random.Range(-0.2f, 0.2f);
-			explodeTimeBradalia = Mathf.Min(explodeTimeBradalia, 1.0f);
+			float explodeTimeFraction = distance / 180 + Random.Range(-0.2f, 0.2f);
+			explodeTimeFraction = Mathf.Min(explodeTimeFraction, 1.0f);
 			
-			mintimeToExplode += explodeTimeBradalia * (maxtimeToExplode - mintimeToExplode);
+			mintimeToExplode += explodeTimeFraction * (maxtimeToExplode - mintimeToExplode);
 		}
 		
 		timeToExplode = Random.Range(mintimeToExplode, maxtimeToExplode);
