@@ -86,7 +86,7 @@ public class Boss1MovementScript : MonoBehaviour
     private float maxSufferTime = 0.1f;
     private bool isSuffering;
    
-    public Boss1MovementScript.BossStates bossState;
+    public BossStates bossState;
     private void SetState(string stateName)
     {
         rootState.NextState(stateName);
@@ -208,9 +208,8 @@ public class Boss1MovementScript : MonoBehaviour
 
     private void Shoot(int i, Vector3 velDir)
     {
-        GameObject Insta;
-        Insta = Instantiate(Bullet, gunList[i].position, Quaternion.identity) as GameObject;
-        Insta.GetComponent<Rigidbody2D>().velocity = velDir * BulletVel;
+        GameObject newBullet = Instantiate(Bullet, gunList[i].position, Quaternion.identity) as GameObject;
+        newBullet.GetComponent<Rigidbody2D>().velocity = velDir * BulletVel;
     }
 
     void OnTriggerEnter2D(Collider2D coll)
@@ -850,7 +849,7 @@ public class Boss1MovementScript : MonoBehaviour
     {
         GeneralUpdate();
         // The next phase needs both halves to reach hitsPhase1. Reaching it also destroys this
-        // object, so in the shown code this check may not get the chance to run.
+        // object, so this check may not get the chance to run.
         if (hitCount >= hitsPhase1 && otherEnemy.hitCount >= hitsPhase1)
         {
             rootState.NextState("Phase2Part1");
