@@ -11,7 +11,7 @@ public class AudioController : MonoBehaviour
         audios_ = new Dictionary<string, AudioSource>();
 
         // fill it up
-        AudioSource[] audio = (AudioSource[])GetComponents<AudioSource>();
+        AudioSource[] audio = GetComponents<AudioSource>();
         foreach (var src in audio)
         {
             if (src != null)

@@ -34,8 +34,7 @@ public class Boss2ObstacleScript : MonoBehaviour {
         transform.position += Vector3.left * movVel;
         // Closes a fixed fraction of the remaining gap each frame: gap 4 with yInc 0.05 moves 0.2
         // this frame, easing in.
-        float tmp = destHeight - transform.position.y;
-        transform.position += Vector3.up * tmp * yInc;
+        transform.position += Vector3.up * (destHeight - transform.position.y) * yInc;
 
         // Eases z rotation toward 180 (upside down) or 0, snapping once the angle passes the
         // target.

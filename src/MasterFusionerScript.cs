@@ -91,8 +91,7 @@ public class MasterFusionerScript : MonoBehaviour {
 
         this.mainCam.SetFusionCam();
 
-		GameObject tmp = Resources.Load<GameObject>("HowToPlay2");
-		Instantiate(tmp,new Vector3(1960f,-10f,37f),Quaternion.identity);
+		Instantiate(Resources.Load<GameObject>("HowToPlay2"),new Vector3(1960f,-10f,37f),Quaternion.identity);
     }
 
     /// <summary>

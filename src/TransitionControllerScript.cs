@@ -129,7 +129,7 @@ public class TransitionControllerScript : MonoBehaviour {
 		if(m_stats1.time_spent < levelStats.time)
 		{
 			GameObject goCongratultionsNewTimeRecord = Resources.Load<GameObject>("NewTimeRecord");
-			GameObject congratulations = Instantiate(goCongratultionsNewTimeRecord);			
+			Instantiate(goCongratultionsNewTimeRecord);			
 		}
 
 

@@ -19,7 +19,7 @@ public class TurretScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
 		AudioSource tmp = gameObject.AddComponent<AudioSource>();
-		tmp.clip =  (AudioClip)Resources.Load("TurretShot"); ;
+		tmp.clip =  (AudioClip)Resources.Load("TurretShot");
 		tmp.loop = true;
 		camera = GameObject.Find ("Camera");
 		tmp.volume = 0;
