@@ -24,7 +24,7 @@ public class HealthScript : MonoBehaviour {
 		Cannon
 	};
 
-	private static GameObject obj;
+	private static GameObject explosion;
     private static GameObject sound;
 
 	// Use this for initialization
@@ -54,7 +54,7 @@ public class HealthScript : MonoBehaviour {
 		}
 
 		// Static, so every instance reloads and shares the same explosion and sound prefabs.
-		obj = (GameObject)Resources.Load ("Explosion");
+		explosion = (GameObject)Resources.Load ("Explosion");
         sound = (GameObject)Resources.Load("ExplosionSound");
 		switch(Type){
 			case EnemyTypes.Kamikaze:
@@ -113,7 +113,7 @@ public class HealthScript : MonoBehaviour {
 				// valid for the explosion spawned below.
 				Destroy(this.gameObject);
 				if(explode){
-					Instantiate(obj.transform, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+					Instantiate(explosion.transform, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
 				}
 
                 
@@ -127,7 +127,7 @@ public class HealthScript : MonoBehaviour {
             Instantiate(sound.transform, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
             Destroy(this.gameObject);
 			if(explode){
-				Instantiate(obj.transform, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+				Instantiate(explosion.transform, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
 			}
 		}
 	}

@@ -29,12 +29,12 @@ public class RotatingEnemyScript : MonoBehaviour {
 	GameObject camera;
 
     void Start () {
-		AudioSource tmp = gameObject.AddComponent<AudioSource>();
-		tmp.clip =  (AudioClip)Resources.Load("TurretShot");
-		tmp.loop = true;
+		AudioSource audio = gameObject.AddComponent<AudioSource>();
+		audio.clip =  (AudioClip)Resources.Load("TurretShot");
+		audio.loop = true;
 		camera = GameObject.Find ("Camera");
         // Starts silent; Update sets the volume from the camera distance.
-        tmp.volume = 0;
+        audio.volume = 0;
         gameObject.GetComponent<AudioSource> ().Play ();
         center = transform.FindChild("Center");
         guns = transform.FindChild("Guns");

@@ -19,11 +19,11 @@ public class Turret : MonoBehaviour {
     {
         // Begins a full cadence away from the first shot.
         timefromlast = cadence;
-		AudioSource tmp = gameObject.AddComponent<AudioSource>();
-		tmp.clip =  (AudioClip)Resources.Load("Test");
-		tmp.loop = false;
+		AudioSource audio = gameObject.AddComponent<AudioSource>();
+		audio.clip =  (AudioClip)Resources.Load("Test");
+		audio.loop = false;
 		camera = GameObject.Find ("Camera");
-		tmp.volume = 0;
+		audio.volume = 0;
 		gameObject.GetComponent<AudioSource> ().Play ();
 	}
 

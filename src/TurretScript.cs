@@ -18,11 +18,11 @@ public class TurretScript : MonoBehaviour {
 	GameObject camera;
     // Use this for initialization
     void Start () {
-		AudioSource tmp = gameObject.AddComponent<AudioSource>();
-		tmp.clip =  (AudioClip)Resources.Load("TurretShot");
-		tmp.loop = true;
+		AudioSource audio = gameObject.AddComponent<AudioSource>();
+		audio.clip =  (AudioClip)Resources.Load("TurretShot");
+		audio.loop = true;
 		camera = GameObject.Find ("Camera");
-		tmp.volume = 0;
+		audio.volume = 0;
 		gameObject.GetComponent<AudioSource> ().Play ();
         shootingMarks = new List<Transform>();
         Transform[] childs = this.GetComponentsInChildren<Transform>();
