@@ -146,10 +146,10 @@ public class ConveyorBeltScript : Triggerable {
 		childrens.ForEach(child => Destroy(child));
 
 		GameObject particle = null;
-		float beltLenght = maxX - minX;
+		float beltLength = maxX - minX;
 		// Particles are spaced evenly starting one step in from the left bobine; a particleAmount
 		// of zero divides by zero.
-		float deltaX = beltLenght/particleAmount;
+		float deltaX = beltLength/particleAmount;
 		Vector3 auxVector = leftBobine.position;
 		// Pulled 6 units toward the camera so particles draw in front of the belt.
 		auxVector.z -= 6;

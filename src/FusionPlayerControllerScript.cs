@@ -99,7 +99,7 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 	private Transform P2Movement;
 
 	private Light jumpLight;
-	private Transform coreSpehere;
+	private Transform coreSphere;
 
 	public float coreRotatingSpeed = 2f;
 
@@ -125,7 +125,7 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 
 		P1Movement = transform.Find("P1_Movement");
 		P2Movement = transform.Find("P2_Movement");
-		coreSpehere = transform.Find("Core");
+		coreSphere = transform.Find("Core");
 		jumpLight = transform.Find("JumpLight").GetComponent<Light>();
 
         groundCheck_right = transform.Find("groundCheck_right");
@@ -264,8 +264,8 @@ public class FusionPlayerControllerScript : PlayerBaseScript
 
 	private void CoreRotation()
 	{
-		if(facingRight) coreSpehere.Rotate(new Vector3(0, 1f, 0), -coreRotatingSpeed);
-		else coreSpehere.Rotate(new Vector3(0, 1f, 0), coreRotatingSpeed);
+		if(facingRight) coreSphere.Rotate(new Vector3(0, 1f, 0), -coreRotatingSpeed);
+		else coreSphere.Rotate(new Vector3(0, 1f, 0), coreRotatingSpeed);
 	}
 
 	/// <summary>

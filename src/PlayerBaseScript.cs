@@ -8,7 +8,7 @@ public static class PlayerDeath
 	public static void Execute(GameObject dead)
 	{
 		GameObject splash = GameObject.Find("DeathSplash");
-		dead.GetComponent<PlayerBaseScript>().Dye();
+		dead.GetComponent<PlayerBaseScript>().Die();
 		if(splash)
 		{
 			splash.GetComponent<PlayerDeathScript>().Execute(dead);
@@ -31,7 +31,7 @@ public class PlayerBaseScript : MonoBehaviour
 		/// Runs only once per death; the dying flag blocks repeats and also stops both update loops
 		/// of the controller.
 		/// </summary>
-		public void Dye()
+		public void Die()
 		{
 			if (!dying) {			
 				dying = true;
