@@ -175,7 +175,7 @@ public class CameraScript : MonoBehaviour {
 
         m_current_shake_time -= Time.deltaTime;
 
-        float damp_time = 0.16000001f; // number of seconds to "dampen" back to the original "y" when shaking completely stops
+        float damp_time = 0.16f; // number of seconds to "dampen" back to the original "y" when shaking completely stops
 
         if (m_current_shake_time <= 0) {
             transform.position = new Vector3(transform.position.x, m_org_y, transform.position.z);
