@@ -8,13 +8,13 @@ public class CatapultTriggerScript : MonoBehaviour {
 	void Start () {
 		// The wire is looked up as a sibling under the same parent; without one, hits still fire
 		// the catapult.
-		Transform aux = transform.parent.Find("Wire");
-		if (aux != null)
+		Transform wireTransform = transform.parent.Find("Wire");
+		if (wireTransform != null)
 		{
-			GameObject go = aux.gameObject;
-			if (go != null)
+			GameObject wire = wireTransform.gameObject;
+			if (wire != null)
 			{
-				Wire = go.GetComponent<WireScript>();
+				Wire = wire.GetComponent<WireScript>();
 			}
 		}
 	}

@@ -103,10 +103,10 @@ public class GenericCheckpointMasterScript : MonoBehaviour {
                 // The event starter must be the exact GameObject name of a player with a
                 // PlayerControllerScript; gotWeapon is read after the change to decide between
                 // given and stolen.
-                GameObject temp_g = GameObject.Find(event_starter);
-                PlayerControllerScript pcs_g = temp_g.GetComponent<PlayerControllerScript>();
+                GameObject player = GameObject.Find(event_starter);
+                PlayerControllerScript pcs = player.GetComponent<PlayerControllerScript>();
 
-                if (pcs_g.gotWeapon) {
+                if (pcs.gotWeapon) {
                     stats.gun_given += 1;
                     Debug.Log("Given " + player_1_stats.gun_given);
                 } else {

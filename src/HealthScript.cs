@@ -33,17 +33,15 @@ public class HealthScript : MonoBehaviour {
 			Type = EnemyTypes.Rotating;
 			sufferColor = Color.red;
 		} else {
-			KamikazeScript ses = null;
-			ses = this.transform.GetComponent<KamikazeScript> ();
+			KamikazeScript kamikaze = this.transform.GetComponent<KamikazeScript> ();
 
-			if (ses) {
+			if (kamikaze) {
 				Type = EnemyTypes.Kamikaze;
 				sufferColor = Color.yellow;
 			} else if (this.name == "Turret" || this.name == "turret" || this.name == "TurretStatic") {
-				Transform ts = null;
-				ts = this.transform.Find ("TurretBody");
+				Transform turretBody = this.transform.Find ("TurretBody");
 
-				if (ts) {
+				if (turretBody) {
 					Type = EnemyTypes.Turret;
 					sufferColor = Color.blue;
 				} else {

@@ -39,8 +39,8 @@ public class PlayerBaseScript : MonoBehaviour
 				// The collider becomes a trigger so the knocked-away body falls through the level.
 				GetComponent<BoxCollider2D> ().isTrigger = true;
 			
-				GameObject auxP = Instantiate (particle, transform.position, Quaternion.identity) as GameObject;
-				auxP.transform.parent = transform;
+				GameObject sparks = Instantiate (particle, transform.position, Quaternion.identity) as GameObject;
+				sparks.transform.parent = transform;
 			
 				GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
 			
