@@ -128,8 +128,8 @@ public class TransitionControllerScript : MonoBehaviour {
 		// this run's own time.
 		if(m_stats1.time_spent < levelStats.time)
 		{
-			GameObject goCongratultionsNewTimeRecord = Resources.Load<GameObject>("NewTimeRecord");
-			Instantiate(goCongratultionsNewTimeRecord);			
+			GameObject goCongratulationsNewTimeRecord = Resources.Load<GameObject>("NewTimeRecord");
+			Instantiate(goCongratulationsNewTimeRecord);			
 		}
 
 
